@@ -13,6 +13,11 @@ public class InputManager : MonoBehaviour
 
     public StandaloneInputModule InputModule => _inputModule;
 
+    private void Awake()
+    {
+        Init();
+    }
+
     public void Init()
     {
         // Here we set the drag threshold for all devices. 

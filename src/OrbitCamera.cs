@@ -61,6 +61,12 @@ public class OrbitCamera : MonoBehaviour
         // The parent rotates around its pivot, so the camera orbits it instead of turning in
         // place.
         transform.parent.Rotate(_rotateSpeed);
+
+        // Zoom moves the camera along its local z, kept between the two distances.
+        _zoomSpeed = DecreaseZoomSpeed(_zoomSpeed + _inputDevice.GetZoom() * Time.deltaTime * ZoomAcceleration);
+        Vector3 position = transform.localPosition;
+        position.z = Mathf.Clamp(position.z + _zoomSpeed * Time.deltaTime, MinZoomDistance, MaxZoomDistance);
+        transform.localPosition = position;
     }
 
     private float DecreaseRotationSpeed(float speed)

@@ -1,0 +1,5 @@
+public interface IStorable
+{
+    DataContainer Serialize();
+    void Deserialize(DataContainer data);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Factory is The Enterprise's item; the others are Daddy Nature's.
+/// </summary>
+public enum InventoryItemType {
+	Tree,
+	Volcano,
+	Meteorite,
+	Factory,
+}

@@ -1,0 +1,6 @@
+namespace Popups
+{
+    public class PopupManager
+    {
+    }
+}

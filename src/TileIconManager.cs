@@ -1,0 +1,8 @@
+public class TileIconManager {
+  public enum IconType {
+    None,
+    Tree,
+    Volcano,
+    Factory,
+  }
+}
