@@ -99,7 +99,7 @@ public class Commands
         if (Engine.SceneName != scene) Console.WriteLine($"[scene] {Engine.SceneName}");
     }
 
-    private static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+    public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 
     public static void Look()
     {

@@ -167,7 +167,7 @@ namespace DG.Tweening
         [SerializeField] private Vector3 _endValue = Vector3.one;
         [SerializeField] private float _duration = 1f;
 
-        public Tween tween;
+        [NonSerialized] public Tween tween;
 
         private void Awake()
         {

@@ -148,11 +148,17 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>The graphics' stand-in prints the quality level it is set to.</summary>
     public static class QualitySettings
     {
         private static int _level = 2;
         public static int GetQualityLevel() => _level;
-        public static void SetQualityLevel(int index) => _level = index;
+
+        public static void SetQualityLevel(int index)
+        {
+            _level = index;
+            Console.WriteLine($"[quality] {index}");
+        }
     }
 
     public static class Debug
