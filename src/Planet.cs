@@ -45,7 +45,13 @@ public class Planet : SingletonMonoBehaviour<Planet> {
       // Draws from all tiles but the last, which stands in when the draw hits this one, so every
       // other tile is equally likely.
       Tile other = _tiles[Random.Range(0, _tiles.Length - 1)];
-      Instantiate(_volcanoRockPrefab, tileTransform.position, tileTransform.rotation).Animate(other == tile ? _tiles[_tiles.Length - 1] : other);
+      Tile target = other == tile ? _tiles[_tiles.Length - 1] : other;
+      // The rock puts its arc height on its parent's local y, so it flies under a frame on this tile that faces the
+      // other tile with its up away from the planet: it rises from this tile and lands on the other.
+      Transform arc = new GameObject("VolcanoRockArc").transform;
+      arc.position = tileTransform.position;
+      arc.rotation = Quaternion.LookRotation(target.transform.position - tileTransform.position, tileTransform.up + target.transform.up);
+      Instantiate(_volcanoRockPrefab, tileTransform.position, tileTransform.rotation, arc).Animate(target);
     }
     return true;
   }
