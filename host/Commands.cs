@@ -17,7 +17,7 @@ public class Commands
     {
         Scenes.Register();
         UnityEngine.SceneManagement.SceneManager.LoadScene("Welcome");
-        Frame();
+        Engine.RunFrame(FrameTime);
     }
 
     public void Run(string line)
@@ -36,7 +36,7 @@ public class Commands
 
     public void Wait(float seconds)
     {
-        for (int frames = Mathf.RoundToInt(seconds / FrameTime); frames > 0 && !Engine.Quitting; frames--) Frame();
+        for (int frames = Mathf.RoundToInt(seconds / FrameTime); frames > 0 && !Engine.Quitting; frames--) Engine.RunFrame(FrameTime);
     }
 
     private static float Number(string word) => float.Parse(word, CultureInfo.InvariantCulture);
@@ -92,12 +92,6 @@ public class Commands
         Handler(target).Invoke(target, null);
     }
 
-    private static void Frame()
-    {
-        string scene = Engine.SceneName;
-        Engine.RunFrame(FrameTime);
-        if (Engine.SceneName != scene) Console.WriteLine($"[scene] {Engine.SceneName}");
-    }
 
     public static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
 

@@ -13,9 +13,12 @@ public static class Scenes
 {
     public static void Register()
     {
-        Engine.Scenes["Welcome"] = BuildWelcome;
-        Engine.Scenes["Game"] = BuildGame;
-        Engine.Scenes["Score"] = BuildScore;
+        foreach (var (name, build) in new (string, Action)[] { ("Welcome", BuildWelcome), ("Game", BuildGame), ("Score", BuildScore) })
+            Engine.Scenes[name] = () =>
+            {
+                Console.WriteLine($"[scene] {name}");
+                build();
+            };
         Engine.Assets["AudioPlayer"] = Engine.Prefab(() =>
         {
             var audioPlayer = new GameObject("AudioPlayer", typeof(AudioSource), typeof(AudioSource));

@@ -16,7 +16,7 @@ public class ComponentTests
         Time.timeScale = 1f;
         var values = new List<float>();
         Engine.RunFrame(0.25f);
-        new GameObject().AddComponent<TileIcon>().StartCoroutine(routine(v => values.Add(MathF.Round(v, 3))));
+        new GameObject().AddComponent<RoutineRunner>().StartCoroutine(routine(v => values.Add(MathF.Round(v, 3))));
         for (int i = 0; i < 6; i++) Engine.RunFrame(0.25f);
         return values;
     }
