@@ -88,14 +88,15 @@ public class DataContainer
     }
 
     /// <summary>
-    /// A value of the wrong type logs an error and returns the default, the same as a missing key.
+    /// A value of the wrong type logs an error and returns the default, the same as a missing key;
+    /// a stored null returns the default without logging.
     /// </summary>
     public T Get<T>(string key, T defaultValue = default)
     {
         if (_data.TryGetValue(key, out object obj))
         {
             if (obj is T validObj) return validObj;
-            else Debug.LogError($"Found value with key {key} but it was of type {obj.GetType().Name} instead of the requested type {typeof(T).Name}");
+            else if (obj != null) Debug.LogError($"Found value with key {key} but it was of type {obj.GetType().Name} instead of the requested type {typeof(T).Name}");
         }
 
         return defaultValue;

@@ -15,6 +15,7 @@ public class SaveTests
         data.Set("flag", true);
         data.Set("count", 7);
         data.Set("name", "tile");
+        data.Set("none", (string)null);
         data.Set("options", new Options { GraphicsQuality = GraphicsQuality.Low });
         data.Set("list", new List<Options> { new Options { GraphicsQuality = GraphicsQuality.Medium } });
         data.Set("byName", new Dictionary<string, Options> { ["saved"] = new Options { GraphicsQuality = GraphicsQuality.Low } });
@@ -35,6 +36,7 @@ public class SaveTests
         Assert.Equal(0, read.Get<int>("name"));
         Assert.Contains("[error] Found value with key name", log.ToString());
         Assert.Equal(5, read.Get("missing", 5));
+        Assert.Equal(3, read.Get("none", 3));
         Assert.Null(read.GetStorable<Options>("count"));
         Assert.Empty(read.GetList<int>("newList"));
         Assert.Empty(read.GetDictionary<int>("newDictionary"));
