@@ -26,7 +26,7 @@ public class AnimatedSpriteRenderer : MonoBehaviour {
   }
 
   private void OnDestroy() {
-    if ((_animateRoutine) != null) {
+    if (_animateRoutine != null) {
       StopCoroutine(_animateRoutine);
       _animateRoutine = null;
     }

@@ -4,10 +4,10 @@ public class MaterialRandomizer : MonoBehaviour {
 
   private void Awake() {
     if (_materialOptions.Length > 0) {
-      MeshRenderer meshRenderer;
+      MeshRenderer meshRenderer = GetComponentInChildren<MeshRenderer>();
       // Only the first child mesh renderer is changed, and through sharedMaterial, so no material
       // instance is created.
-      if ((object)(meshRenderer = GetComponentInChildren<MeshRenderer>()) != null) {
+      if (meshRenderer != null) {
         meshRenderer.sharedMaterial = _materialOptions[Random.Range(0, _materialOptions.Length)];
       }
     }

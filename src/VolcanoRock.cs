@@ -24,9 +24,7 @@ public class VolcanoRock : MonoBehaviour {
     // Distance and height run together; the rock lands when the height animation ends, not when
     // the distance one does.
     StartCoroutine(_distanceData.PerformRoutine(value => {
-      var position = transform.position;
-      position = Vector3.Lerp(startPos, destination, value);
-      transform.position = position;
+      transform.position = Vector3.Lerp(startPos, destination, value);
     }, false));
     yield return StartCoroutine(_heightData.PerformRoutine(value => {
       // Height is set in local space, while the distance lerp moves the world position.
