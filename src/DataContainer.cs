@@ -113,11 +113,11 @@ public class DataContainer
             {
                 // A new instance is built on every call, so changing the result does not change
                 // the stored data.
-                T game = new T();
+                T storable = new T();
                 DataContainer data = new DataContainer(objDictionary);
 
-                game.Deserialize(data);
-                return game;
+                storable.Deserialize(data);
+                return storable;
             }
         }
 

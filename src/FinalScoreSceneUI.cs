@@ -124,8 +124,8 @@ public class FinalScoreSceneUI : MonoBehaviour {
       _winningPlayerText.text = $"It's a tie!";
     }
     else {
-      string player1Name = matchResult.ScorePlayer1 > matchResult.ScorePlayer2 ? "Player 1" : "Player 2";
-      _winningPlayerText.text = $"{player1Name} {endText}"; 
+      string winnerName = matchResult.ScorePlayer1 > matchResult.ScorePlayer2 ? "Player 1" : "Player 2";
+      _winningPlayerText.text = $"{winnerName} {endText}"; 
 
     }
     

@@ -25,11 +25,11 @@ public static class Game
     {
         RoutineRunner = new GameObject("RoutineRunner").AddComponent<RoutineRunner>();
         ApplicationLifecycle = new GameObject("ApplicationLifecycle").AddComponent<ApplicationLifecycle>();
-        FPSCounter _ = new GameObject("FPSCounter").AddComponent<FPSCounter>();
+        FPSCounter fpsCounter = new GameObject("FPSCounter").AddComponent<FPSCounter>();
 
         Object.DontDestroyOnLoad(RoutineRunner);
         Object.DontDestroyOnLoad(ApplicationLifecycle);
-        Object.DontDestroyOnLoad(_);
+        Object.DontDestroyOnLoad(fpsCounter);
 
         SaveFile = new SaveFile(RoutineRunner, ApplicationLifecycle);
         // The instances passed here are used only when no saved entry exists.
